@@ -27,12 +27,12 @@ public abstract class Interactable : MonoBehaviour
     // Start is called before the first frame update
     public virtual void Start()
     {
-        // Hover starts off, which also disables the outline at startup.
-        SetHovering(false);
         if (outline == null)
         {
             outline = GetComponent<Outline>();
         }
+        // Hover starts off, which also disables the outline at startup.
+        SetHovering(false);
     }
     #endregion
 

@@ -22,8 +22,7 @@ public class InteractableScenePortal : Interactable
     /// </summary>
     void ChangeScene()
     {
-        // Plays enter sound index soundEnter is not used here; clip 0 is always played.
-        player.PlaySound(0);
+        player.PlaySound(soundEnter);
         Debug.Log("Changing Scene to scene : " + scene);
         // The scene is picked by build index.
         GameManager.Instance.ChangeScene(scene);

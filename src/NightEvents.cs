@@ -17,6 +17,7 @@ public class NightEvents : MonoBehaviour
         public DestructableBundle destructables;
         public void DestroyOne()
         {
+            destructables.DestroyDestructable();
         }
 
     }
@@ -64,7 +65,9 @@ public class NightEvents : MonoBehaviour
 
     void ProcessEvent(NightEvent e)
     {
-        
+        AudioManager.Instance.PlaySound(e.clip, 1.0f);
+        // The handler is the method of the NightEvents region that eventName names.
+        SendMessage(e.eventName);
     }
 
     void StopNightEvents()
