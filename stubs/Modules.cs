@@ -66,8 +66,8 @@ namespace UnityEngine
             {
                 Vector3 toCentre = sphere.transform.position - ray.origin;
                 float along = Vector3.Dot(toCentre, ray.direction);
-                float r2 = sphere.radius * sphere.radius, gap2 = Vector3.Dot(toCentre, toCentre) - along * along;
-                if (along <= 0 || gap2 > r2 || Vector3.Dot(toCentre, toCentre) <= r2) continue;
+                float r2 = sphere.radius * sphere.radius, centre2 = Vector3.Dot(toCentre, toCentre), gap2 = centre2 - along * along;
+                if (along <= 0 || gap2 > r2 || centre2 <= r2) continue;
                 float distance = along - Mathf.Sqrt(r2 - gap2);
                 if (distance <= hitInfo.distance)
                     hitInfo = new RaycastHit { collider = sphere, distance = distance };
