@@ -146,8 +146,7 @@ namespace UnityEngine
             }
             else
             {
-                time = clip.length;
-                isPlaying = false;
+                Stop();
             }
         }
     }
