@@ -87,9 +87,11 @@ public class AudioManager : MonoBehaviour
         newSrc.loop = false;
         newSrc.outputAudioMixerGroup = musicGroup;
 
-        // After the fade the intro becomes musicSource, then WaitForMusic swaps in the loop clip.
-        StartCoroutine(CrossFadeAudioSource(musicSource, newSrc, crossFadeTime, delegate (AudioSource src) { musicSource = src; StartCoroutine(WaitForMusic(loop)); }));
-        // Returns the outgoing source; musicSource is replaced only when the fade finishes.
+        // The intro becomes musicSource at once, so a later call fades it out; after the fade
+        // WaitForMusic swaps in the loop clip, unless another call has replaced the intro.
+        StartCoroutine(CrossFadeAudioSource(musicSource, newSrc, crossFadeTime, delegate (AudioSource src) { if (src == musicSource) StartCoroutine(WaitForMusic(loop)); }));
+        musicSource = newSrc;
+        // Returns the incoming source, which goes on to play the loop clip.
         return musicSource;
     }
     #endregion
@@ -106,7 +108,9 @@ public class AudioManager : MonoBehaviour
         newSrc.outputAudioMixerGroup = ambienceGroup;
 
 
-        StartCoroutine(CrossFadeAudioSource(ambience, newSrc, crossFadeTime, delegate (AudioSource src) { ambience = src; }));
+        // The new source becomes ambience at once, so a call made during this fade fades it out.
+        StartCoroutine(CrossFadeAudioSource(ambience, newSrc, crossFadeTime, null));
+        ambience = newSrc;
         Debug.Log("Crossfading");
     }
     #endregion
@@ -135,7 +139,8 @@ public class AudioManager : MonoBehaviour
     IEnumerator WaitForMusic(AudioClip loop)
     {
         // musicSource is read every frame, so a swap made meanwhile changes which clip is watched.
-        yield return new WaitUntil(() => musicSource.time >= musicSource.clip.length - .003f);
+        // A finished intro stops and its time returns to 0, so stopping also counts as its end.
+        yield return new WaitUntil(() => !musicSource.isPlaying || musicSource.time >= musicSource.clip.length - .003f);
         musicSource.clip = loop;
         musicSource.Play();
         musicSource.loop = true;

@@ -25,6 +25,11 @@ public class EventManager : MonoBehaviour
         TimeOfDayManager.OnNight += StartNightEvents;
     }
 
+    void OnDestroy()
+    {
+        TimeOfDayManager.OnNight -= StartNightEvents;
+    }
+
     /// <summary>
     /// Each call raises the matching counter by one; other types leave both unchanged.
     /// </summary>

@@ -39,6 +39,12 @@ public class NightEvents : MonoBehaviour
         TimeOfDayManager.OnDay += StopNightEvents;
     }
 
+    void OnDestroy()
+    {
+        TimeOfDayManager.OnNight -= CallNightEvents;
+        TimeOfDayManager.OnDay -= StopNightEvents;
+    }
+
     void CallNightEvents()
     {
         Debug.Log("HAcer cosas locas en la noche");

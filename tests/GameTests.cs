@@ -41,6 +41,13 @@ public class GameTests
         Assert.Single(UnityEngine.Object.FindObjectsOfType<AudioSource>(), s => s.name == "Music Source");
         scene.Run("150");
         Assert.Equal(("Theme", true, true), (Source("musicSource").clip.name, Source("musicSource").loop, Source("musicSource").isPlaying));
+
+        AudioManager.Instance.PlayMusicLooped(new AudioClip("Intro 2", 2.01f), new AudioClip("Theme 2", 8), 1);
+        scene.Run("20");
+        AudioManager.Instance.PlayMusicLooped(new AudioClip("Intro 3", 2.01f), new AudioClip("Theme 3", 8), 1);
+        scene.Run("200");
+        Assert.Equal(("Theme 3", 1f), (Source("musicSource").clip.name, Source("musicSource").volume));
+        Assert.Single(UnityEngine.Object.FindObjectsOfType<AudioSource>(), s => s.name == "Music Source");
     }
 
     [Fact]
@@ -49,6 +56,13 @@ public class GameTests
         scene.Run("60");
         AudioSource ambience = Source("ambience");
         Assert.Equal(("Wind", 1f, true, true), (ambience.clip.name, ambience.volume, ambience.loop, ambience.isPlaying));
+
+        AudioManager.Instance.PlayAmbienceLooped(new AudioClip("Rain", 5), 1);
+        scene.Run("20");
+        AudioManager.Instance.PlayAmbienceLooped(new AudioClip("Crickets", 5), 1);
+        scene.Run("100");
+        Assert.Equal(("Crickets", 1f), (Source("ambience").clip.name, Source("ambience").volume));
+        Assert.Single(UnityEngine.Object.FindObjectsOfType<AudioSource>(), s => s.name == "Ambience Source");
     }
 
     [Fact]
@@ -216,6 +230,13 @@ public class GameTests
         int events = Regex.Matches(log.ToString(), "Play sonido|Ataque Enemigo|Otra Cosa").Count;
         scene.Run("500");
         Assert.Equal(events, Regex.Matches(log.ToString(), "Play sonido|Ataque Enemigo|Otra Cosa").Count);
+
+        var gone = new GameObject("Night Events Of A Closed Scene");
+        gone.AddComponent<NightEvents>();
+        scene.Run("1");
+        UnityEngine.Object.Destroy(gone);
+        scene.Run("1200");
+        Assert.Equal(2, Regex.Matches(log.ToString(), "HAcer cosas locas").Count);
         Console.SetOut(stdout);
     }
 }
