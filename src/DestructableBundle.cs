@@ -34,20 +34,20 @@ public class DestructableBundle : MonoBehaviour
     #region Public Methods
     public void DestroyDestructable()
     {
-        bool hola = false;
+        bool destroyed = false;
         // Only the first still-visible entry in list order is hidden per call.
         foreach(Destructable destructable in destructables)
         {
             if(destructable.toggleStatus == true)
             {
                 destructable.Toggle(false);
-                hola = true;
+                destroyed = true;
                 break;
             }
         }
         // OnDepleted fires only when something was actually hidden, not when all were already
         // gone.
-        if(hola)  
+        if(destroyed)  
             OnDepleted?.Invoke();
 
     }
